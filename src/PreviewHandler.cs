@@ -77,8 +77,8 @@ public class PreviewHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Status is "width?height?imageCount?videoType", e.g. "1280?720?10?3D"; the first three must
-    /// parse as ints or int.Parse throws.
+    /// Status is "width?height?imageCount?videoType?minutes?seconds", e.g. "1280?720?10?3D?1?30";
+    /// the first three must parse as ints or int.Parse throws. The theme's length is kept as sent.
     /// </summary>
     public void GetThemeData(string Status)
     {
@@ -88,6 +88,8 @@ public class PreviewHandler : MonoBehaviour
         StackHandler.Instance.TotalImage = int.Parse(temp[2]);
         // Only "3D" selects the card text fields; any other value uses the slideshow fields.
         StackHandler.Instance.VideoType = temp[3];
+        StackHandler.Instance.TotalThemeMinite = temp[4];
+        StackHandler.Instance.TotalThemeTime = temp[5];
     }
 
     // Using For Theme Animation
