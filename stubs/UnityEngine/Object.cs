@@ -319,6 +319,7 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Live() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.awake).ToArray();
 
+        // The scripts destroy only GameObjects: the object and its tree go.
         static void Kill(Object o)
         {
             if (o is GameObject go)
@@ -333,11 +334,6 @@ namespace UnityEngine
                     g.components.ForEach(c => c.destroyed = true);
                     objects.Remove(g);
                 }
-            }
-            else if (o is Component c)
-            {
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
             }
         }
 
