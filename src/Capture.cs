@@ -181,9 +181,9 @@ public class Capture : MonoBehaviour
             System.DateTime date = System.DateTime.Now;
 
 
-            fullFileName = fileName + "_" + date.ToString("ddMMyy_hhmmss") + ".mp4";
+            fullFileName = fileName + "_" + date.ToString("ddMMyy_HHmmss") + ".mp4";
             videopath = fullFileName;
-            fullFileName = "GalveTo_" + date.ToString("ddMMyy_hhmmss") + ".mp4";
+            fullFileName = "GalveTo_" + date.ToString("ddMMyy_HHmmss") + ".mp4";
             videopathFinal = fullFileName;
             try
             {

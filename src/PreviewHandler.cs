@@ -385,6 +385,12 @@ public class PreviewHandler : MonoBehaviour
     // Loading Selected Image In List
     public void PhotosSelectedByUser()
     {
+        // The previous selection's sprites and textures are released before the new photos load.
+        foreach (Sprite old in SelectedImage)
+        {
+            Destroy(old.texture);
+            Destroy(old);
+        }
         SelectedImage.Clear();
         try
         {

@@ -100,6 +100,11 @@ public class Jobs : Session
         Assert.Equal(new[] { 1, 2, 3, 4 }, Theme.VideoImg.Select(i => Shown(i.transform.GetChild(0).GetComponent<Image>())));
         Assert.Equal(2, Theme.remImage);
         Assert.Single(Children(PreviewHandler.Instance.PreviewParent));
+        // A new selection releases the previous one's sprites and textures.
+        Sprite previous = PreviewHandler.Instance.SelectedImage[0];
+        Run("PreviewHandler ReturnImagePath " + Photos(2));
+        Assert.True(previous == null && previous.texture == null);
+        Assert.Equal(new[] { 1, 2, 0, 0 }, Theme.VideoImg.Select(Shown));
     }
 
     [Fact]

@@ -319,9 +319,10 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Live() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.awake).ToArray();
 
-        // The scripts destroy only GameObjects: the object and its tree go.
+        // A GameObject goes with its tree; any other object, such as a sprite or texture, alone.
         static void Kill(Object o)
         {
+            o.destroyed = true;
             if (o is GameObject go)
             {
                 go.transform.SetParent(null, false);
