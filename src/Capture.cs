@@ -30,7 +30,7 @@ public class Capture : MonoBehaviour
 
     static private System.IntPtr constructorMethodID = System.IntPtr.Zero;
     static private System.IntPtr initCapturingMethodID = System.IntPtr.Zero;
-    static private System.IntPtr initCapturingstopMethodID = System.IntPtr.Zero;
+    static private System.IntPtr deleteFileMethodID = System.IntPtr.Zero;
     static private System.IntPtr startCapturingMethodID = System.IntPtr.Zero;
     static private System.IntPtr captureFrameMethodID = System.IntPtr.Zero;
     static private System.IntPtr stopCapturingMethodID = System.IntPtr.Zero;
@@ -72,8 +72,8 @@ public class Capture : MonoBehaviour
                     Debug.LogError("Can't find initCapturing() method.");
                     return;
                 }
-                initCapturingstopMethodID = AndroidJNI.GetMethodID(classID, "deleteFile", "(Ljava/lang/String;)V");
-                if (initCapturingstopMethodID == System.IntPtr.Zero)
+                deleteFileMethodID = AndroidJNI.GetMethodID(classID, "deleteFile", "(Ljava/lang/String;)V");
+                if (deleteFileMethodID == System.IntPtr.Zero)
                 {
                     Debug.LogError("Can't find initCapturing() method.");
                     return;
@@ -156,7 +156,7 @@ public class Capture : MonoBehaviour
 			}
 			jvalue[] parameters = new jvalue[1];
 			parameters [0].l = AndroidJNI.NewStringUTF (videoDir + fullFileName);
-			AndroidJNI.CallVoidMethod (capturingObject, initCapturingstopMethodID, parameters);
+			AndroidJNI.CallVoidMethod (capturingObject, deleteFileMethodID, parameters);
 		}
 		catch(System.Exception ex){
 			ShowToast.instance.ToAndroidClipBoard ("Start : " + ex.Message);
