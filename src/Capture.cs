@@ -217,13 +217,11 @@ public class Capture : MonoBehaviour
     }
     private float GetTotalTimeInSecond()
     {
-        float totalTimeS;
         // This throws if either string is not a number. The caught exception in StartCapturing
         // then stops recording from starting.
         float m = float.Parse(StackHandler.Instance.TotalThemeMinite);
         float s = float.Parse(StackHandler.Instance.TotalThemeTime);
-        totalTimeS = (m * 60f) + s;
-        return totalTimeS;
+        return (m * 60f) + s;
     }
     void CaptureFrame (int textureID)
     {
